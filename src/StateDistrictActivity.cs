@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace Nordalor
 {
-    [Activity(Label = "StateDistrictActivity")]
+    [Activity(Label = "StateDistrictActivity", MainLauncher = true)]
     public class StateDistrictActivity : Activity   
     {
         NordalorMBWebService myservs = new NordalorMBWebService();
