@@ -149,9 +149,9 @@ namespace Android
 
         internal string ResourceName(string kind, int id) => resources[kind].FirstOrDefault(r => r.Value == id).Key;
 
-        /// <summary>The layout or menu file that the build copied beside the app.</summary>
+        /// <summary>The layout or menu file that the build copied beside the app (CodeBase: test runners shadow-copy it).</summary>
         internal string ResourceFile(string folder, string kind, int id) =>
-            Directory.GetFiles(Path.Combine(Path.GetDirectoryName(app.Location), "Resources", folder), ResourceName(kind, id) + ".*").First();
+            Directory.GetFiles(Path.Combine(Path.GetDirectoryName(new Uri(app.CodeBase).LocalPath), "Resources", folder), ResourceName(kind, id) + ".*").First();
 
         internal SharedPreferences Preferences(string name)
         {
