@@ -56,6 +56,7 @@ namespace Nordalor.Tests
             var screen = Run("click translateButton", "type etmobile 9100000003", "click ForgotPwdbtn");
             Assert.StartsWith("ChangePasswordActivity", screen);
             Assert.Contains("toast: Password should be 4 or 6 letters", Run("type etnewpword abc", "click ChangePwdbtn"));
+            Assert.StartsWith("ChangePasswordActivity", Run("back"));
             string password = "k" + System.DateTime.Now.Ticks % 100000;
             screen = Run("type etnewpword " + password, "click ChangePwdbtn");
             Assert.Contains("custmerid=7&Type=Electrician", screen);
@@ -79,13 +80,16 @@ namespace Nordalor.Tests
         }
 
         [Fact]
-        public void LogoutForgetsTheMemberAndOpensLogin()
+        public void LogoutForgetsTheMemberAndHisRoles()
         {
-            OpenMenu("9200000001", "prakash1");
-            var screen = Run("click LogoutCardView");
+            OpenMenu("9000000001", "ravi123");
+            var screen = Run("click Logout");
             Assert.Contains("dialog: Logout Notification: Are you sure you want to Logout? [Yes] [No]", screen);
             screen = Run("dialog Yes");
             Assert.StartsWith("LoginActivity", screen);
+            Run("type etmobile 9000000003", "type etpassword mahesh12", "click Loginbtn", MenuLink);
+            Assert.Contains("toast: You don't have permission to Add Dealer", Run("click AddDealer"));
+            Run("click Logout", "dialog Yes");
             Assert.StartsWith("StateDistrictActivity", StartApp());
         }
     }
