@@ -29,7 +29,6 @@ namespace Android.Content
         public Type Component { get; }
         public ActivityFlags Flags { get; private set; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public string GetStringExtra(string name) => extras.TryGetValue(name, out var value) ? value : null;
     }
@@ -128,7 +127,6 @@ namespace Android.App
         internal List<KeyValuePair<string, EventHandler<DialogClickEventArgs>>> Buttons = new List<KeyValuePair<string, EventHandler<DialogClickEventArgs>>>();
         public Window Window { get; } = new Window();
         public void Show() => Device.Current.Dialog = this;
-        public void Dismiss() { if (Device.Current.Dialog == this) Device.Current.Dialog = null; }
     }
 
     public class AlertDialog : Dialog

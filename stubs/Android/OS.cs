@@ -51,14 +51,12 @@ namespace Android.OS
         readonly Looper looper;
         public Handler(Looper looper) { this.looper = looper; }
         public bool Post(Java.Lang.IRunnable runnable) { looper.Post(runnable.Run); return true; }
-        public bool Post(Action action) { looper.Post(action); return true; }
     }
 
     public class Bundle
     {
         readonly Dictionary<string, string> values = new Dictionary<string, string>();
         public void PutString(string key, string value) => values[key] = value;
-        public string GetString(string key) => values.TryGetValue(key, out var value) ? value : null;
     }
 }
 
