@@ -6,13 +6,13 @@ using Nordalor.Model;
 
 namespace Nordalor
 {
-    /// <summary>Rows of a gift catalogue: gift and points.</summary>
-    public class GiftListViewAdapter<T> : BaseAdapter<T> where T : GiftItems
+    /// <summary>A list of items, each shown through a row layout.</summary>
+    public abstract class ListViewAdapter<T> : BaseAdapter<T>
     {
-        readonly Activity context;
-        readonly List<T> items;
+        protected readonly Activity context;
+        protected readonly List<T> items;
 
-        public GiftListViewAdapter(Activity context, List<T> items)
+        protected ListViewAdapter(Activity context, List<T> items)
         {
             this.context = context;
             this.items = items;
@@ -21,6 +21,12 @@ namespace Nordalor
         public override T this[int position] => items[position];
         public override int Count => items.Count;
         public override long GetItemId(int position) => position;
+    }
+
+    /// <summary>Rows of a gift catalogue: gift and points.</summary>
+    public class GiftListViewAdapter<T> : ListViewAdapter<T> where T : GiftItems
+    {
+        public GiftListViewAdapter(Activity context, List<T> items) : base(context, items) { }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
@@ -43,20 +49,9 @@ namespace Nordalor
     }
 
     /// <summary>Rows of a gift gallery: gift, points, redeem date, status, despatch details and received date.</summary>
-    public class GiftDesptchListViewAdapter<T> : BaseAdapter<T> where T : GiftDespatchItems
+    public class GiftDesptchListViewAdapter<T> : ListViewAdapter<T> where T : GiftDespatchItems
     {
-        readonly Activity context;
-        readonly List<T> items;
-
-        public GiftDesptchListViewAdapter(Activity context, List<T> items)
-        {
-            this.context = context;
-            this.items = items;
-        }
-
-        public override T this[int position] => items[position];
-        public override int Count => items.Count;
-        public override long GetItemId(int position) => items[position].RedeemId;
+        public GiftDesptchListViewAdapter(Activity context, List<T> items) : base(context, items) { }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
