@@ -1,6 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using Android;
 using Xunit;
 
@@ -14,6 +18,25 @@ namespace Nordalor.Tests
         protected const string MenuLink = "link http://dashboard.example/Portal/MainMenu.aspx";
         protected Device Device;
         protected string DataDir = Path.Combine(Path.GetTempPath(), "nordalor-tests", Guid.NewGuid().ToString("N"));
+
+        static AppTest() => StartServer();
+
+        /// <summary>Starts the server stand-in from its build output when none answers, and stops it when the test run ends.</summary>
+        static void StartServer([CallerFilePath] string here = null)
+        {
+            if (ServerAnswers()) return;
+            var server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(Path.GetDirectoryName(here), "../stubs/NordalorServer/bin/Debug/net10.0/NordalorServer.dll") + "\"") { UseShellExecute = false });
+            EventHandler stop = (sender, e) => { if (!server.HasExited) server.Kill(); };
+            AppDomain.CurrentDomain.DomainUnload += stop;
+            AppDomain.CurrentDomain.ProcessExit += stop;
+            for (int i = 0; i < 100 && !ServerAnswers(); i++) Thread.Sleep(300);
+        }
+
+        static bool ServerAnswers()
+        {
+            try { using (var client = new WebClient()) client.DownloadString("http://localhost:5080/"); return true; }
+            catch (WebException) { return false; }
+        }
 
         protected string StartApp()
         {

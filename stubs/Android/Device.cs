@@ -1,5 +1,5 @@
 // Android stand-in: the device. It holds the activity stack, the main looper, toasts, the open dialog,
-// the network switch and the data folder, runs the commands of shared/DESIGN.md and prints the screen.
+// the network switch and the data folder, runs the device commands listed in README.md and prints the screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,7 +51,7 @@ namespace Android
             return Command(() => StartActivity(new Intent(Application.Context, launcher)));
         }
 
-        /// <summary>Runs one command line of shared/DESIGN.md, then the looper until idle, and gives the screen.</summary>
+        /// <summary>Runs one device command line (README.md), then the looper until idle, and gives the screen.</summary>
         public string Command(string line)
         {
             var words = line.Split(new[] { ' ' }, 3);
