@@ -88,7 +88,7 @@ namespace Nordalor
             #endregion
 
             #region Webview Load
-            string uri = "http://rewards.example/app/ImageSliders.aspx";
+            string uri = "https://rewards.example/app/ImageSliders.aspx";
             bool IsInetConn = CheckInternetConnection();
             if (IsInetConn==true)
             {

@@ -24,7 +24,7 @@ namespace Nordalor
             string CustType = prefs.GetString("CustType", null);
             long ElectricianId = Convert.ToInt64(CustId);
 
-            string uri = "http://rewards.example/app/DelReport.aspx?custmerid=" + ElectricianId + "&Type=" + CustType;
+            string uri = "https://rewards.example/app/DelReport.aspx?custmerid=" + ElectricianId + "&Type=" + CustType;
 
             webView = FindViewById<WebView>(Resource.Id.webDelReport);
             webView.SetWebViewClient(new WebViewClient());

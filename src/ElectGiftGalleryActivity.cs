@@ -23,7 +23,7 @@ namespace Nordalor
             ISharedPreferences prefs = Android.App.Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
             string CustId = prefs.GetString("CustId", null);
             long ElectricnId = Convert.ToInt64(CustId);
-            string uri = "http://rewards.example/app/ElctGiftGallery.aspx?custmerid=" + ElectricnId;
+            string uri = "https://rewards.example/app/ElctGiftGallery.aspx?custmerid=" + ElectricnId;
 
             webView = FindViewById<WebView>(Resource.Id.webElectGiftGallery);
             webView.SetWebViewClient(new WebViewClient());

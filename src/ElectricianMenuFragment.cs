@@ -33,7 +33,7 @@ namespace Nordalor
             bool ch = CheckInternetConnection();
             if (ch == true)
             {
-                string uri = "http://rewards.example/app/ImageSliders.aspx";
+                string uri = "https://rewards.example/app/ImageSliders.aspx";
                 webView = view.FindViewById<WebView>(Resource.Id.webViewElect);
                 webView.SetWebViewClient(new WebViewClient());
                 webView.Settings.JavaScriptEnabled = true;

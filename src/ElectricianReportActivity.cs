@@ -23,7 +23,7 @@ namespace Nordalor
             string CustId = prefs.GetString("CustId", null);
             long ElectricianId = Convert.ToInt64(CustId);
 
-            string uri = "http://rewards.example/app/ElectReport.aspx?custmerid=" + ElectricianId;
+            string uri = "https://rewards.example/app/ElectReport.aspx?custmerid=" + ElectricianId;
 
             webView = FindViewById<WebView>(Resource.Id.webElctReport);
             webView.SetWebViewClient(new WebViewClient());

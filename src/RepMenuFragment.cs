@@ -63,7 +63,7 @@ namespace Nordalor
             if (NetConnectStatus == true)
             {
                 //==Image  sliders==
-                string URLToGo = "http://slides.example/ImageSliders.aspx";
+                string URLToGo = "https://slides.example/ImageSliders.aspx";
                 webView = (WebView)view.FindViewById(Resource.Id.webView1);
                 // A plain WebViewClient keeps page navigation inside this WebView instead of
                 // handing links to an outside browser.

@@ -28,7 +28,7 @@ namespace Nordalor
             string CustomerType = prefs.GetString("CustType", null);
 
 
-            string url = "http://dashboard.example/Portal/Dashbrd.aspx?custmerid=" + CustomerID + "&Type=" + CustomerType;
+            string url = "https://dashboard.example/Portal/Dashbrd.aspx?custmerid=" + CustomerID + "&Type=" + CustomerType;
 
             webView = FindViewById<WebView>(Resource.Id.webView1);
 

@@ -15,7 +15,7 @@ namespace Nordalor.Tests
     /// <summary>Starts the app on a new device (one at a time) and runs device commands on it.</summary>
     public abstract class AppTest
     {
-        protected const string MenuLink = "link http://dashboard.example/Portal/MainMenu.aspx";
+        protected const string MenuLink = "link https://dashboard.example/Portal/MainMenu.aspx";
         protected Device Device;
         protected string DataDir = Path.Combine(Path.GetTempPath(), "nordalor-tests", Guid.NewGuid().ToString("N"));
 

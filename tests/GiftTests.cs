@@ -38,15 +38,15 @@ namespace Nordalor.Tests
             var screen = Run("click ElectGiftGalery");
             Assert.Contains("| Wrist Watch | 1200 | 01-11-2026 | Pending |  | \n    | Tool Kit | 300 | 15-03-2026 | Received | By hand via dealer | 20-03-2026\n", screen);
             screen = Run("back", "click ElectOldGiftGalery");
-            Assert.Contains("webElectGiftGallery WebView http://rewards.example/app/ElctGiftGallery.aspx?custmerid=4", screen);
+            Assert.Contains("webElectGiftGallery WebView https://rewards.example/app/ElctGiftGallery.aspx?custmerid=4", screen);
         }
 
         [Fact]
         public void ReportsOpenForTheMember()
         {
             OpenMenu("9000000001", "ravi123");
-            Assert.Contains("webDelReport WebView http://rewards.example/app/DelReport.aspx?custmerid=1&Type=Dealer", Run("click DealerReport"));
-            Assert.Contains("webElctReport WebView http://rewards.example/app/ElectReport.aspx?custmerid=1", Run("back", "click ElectReport"));
+            Assert.Contains("webDelReport WebView https://rewards.example/app/DelReport.aspx?custmerid=1&Type=Dealer", Run("click DealerReport"));
+            Assert.Contains("webElctReport WebView https://rewards.example/app/ElectReport.aspx?custmerid=1", Run("back", "click ElectReport"));
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Nordalor.Tests
         public void RepMenuOpensItsTilesAndNeedsAConnection()
         {
             var screen = OpenMenu("9200000001", "prakash1");
-            Assert.Contains("webView1 WebView http://slides.example/ImageSliders.aspx", screen);
+            Assert.Contains("webView1 WebView https://slides.example/ImageSliders.aspx", screen);
             Assert.StartsWith("AddDealerDetailsActivity", Run("click AddDealerCardView"));
             Assert.StartsWith("NetConnectActivity", Run("back", "network off", "click AddElectrCardView"));
             Assert.StartsWith("NetConnectActivity", Run("back", "click menu_profile", "click menu_home"));

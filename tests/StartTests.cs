@@ -34,7 +34,7 @@ namespace Nordalor.Tests
         {
             var screen = LogIn("9000000001", "ravi123");
             Assert.StartsWith("ViewWebActivity", screen);
-            Assert.Contains("webView1 WebView http://dashboard.example/Portal/Dashbrd.aspx?custmerid=1&Type=Dealer", screen);
+            Assert.Contains("webView1 WebView https://dashboard.example/Portal/Dashbrd.aspx?custmerid=1&Type=Dealer", screen);
             Assert.StartsWith("ViewWebActivity", StartApp());
         }
 
@@ -68,8 +68,8 @@ namespace Nordalor.Tests
         public void DashboardKeepsItsLinksOpensTheMenuAndAsksBeforeExit()
         {
             LogIn("9100000001", "anil1234");
-            var screen = Run("link http://dashboard.example/Portal/Offers.aspx");
-            Assert.Contains("webView1 WebView http://dashboard.example/Portal/Offers.aspx", screen);
+            var screen = Run("link https://dashboard.example/Portal/Offers.aspx");
+            Assert.Contains("webView1 WebView https://dashboard.example/Portal/Offers.aspx", screen);
             Assert.Contains("Dashbrd.aspx", Run("back"));
             screen = Run("back");
             Assert.Contains("dialog: Exit Notification: Are you sure you want to exit? [Yes] [No]", screen);
