@@ -83,8 +83,12 @@ namespace Nordalor
                             }
 
                         }
+                        else
+                        {
+                            ShowToast("Some thing Wrong Happend. Please Try Again Latter ");
+                        }
                     }
-                    catch(Exception exp) { }
+                    catch(Exception) { ShowToast("Some thing Wrong Happend. Please Try Again Latter "); }
                 }                   
                 else
                 {

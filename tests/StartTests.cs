@@ -53,7 +53,10 @@ namespace Nordalor.Tests
         public void ForgotPasswordSetsANewPasswordAndLogsIn()
         {
             StartApp();
-            var screen = Run("click translateButton", "type etmobile 9100000003", "click ForgotPwdbtn");
+            var screen = Run("click translateButton", "type etmobile 9100000099", "click ForgotPwdbtn", "type etnewpword abcd", "click ChangePwdbtn");
+            Assert.Contains("toast: Some thing Wrong Happend. Please Try Again Latter", screen);
+            StartApp();
+            screen = Run("click translateButton", "type etmobile 9100000003", "click ForgotPwdbtn");
             Assert.StartsWith("ChangePasswordActivity", screen);
             Assert.Contains("toast: Password should be 4 or 6 letters", Run("type etnewpword abc", "click ChangePwdbtn"));
             Assert.StartsWith("ChangePasswordActivity", Run("back"));
