@@ -39,6 +39,7 @@ namespace Nordalor
 
         Spinner District;
         long District_Id;
+        Task DistrictsLoaded;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -92,7 +93,7 @@ namespace Nordalor
         async void LoadDistrictList()
         {
             pb.Visibility = ViewStates.Visible;
-            await LoadDistricts();
+            await (DistrictsLoaded = LoadDistricts());
             pb.Visibility = ViewStates.Gone;
         }
 
@@ -138,28 +139,37 @@ namespace Nordalor
         /// The district name shown in the spinner is turned back into an id by a second service
         /// call on every selection, including the automatic first selection.
         /// </summary>
-        void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        async void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             string toast = spinner.GetItemAtPosition(e.Position).ToString();
 
             //Getting District ID from myserves methods
-            District_Id = Convert.ToInt64(myserves.GetDistrictId(toast));
+            District_Id = Convert.ToInt64(await Task.Run(() => myserves.GetDistrictId(toast)));
 
         }
 
         /// <summary>
-        /// This runs synchronously on the UI thread right after the district load starts, so the
-        /// profile call blocks the screen while it waits.
+        /// The spinner lists district names, so the member's district is the name that the service
+        /// turns into the member's district id; it is looked for once the district list is set.
         /// </summary>
-        void LoadProfiles()
+        async Task<int> DistrictPosition(long DistrictId)
+        {
+            await DistrictsLoaded;
+            return await Task.Run(() => Enumerable.Range(0, District.Adapter?.Count ?? 0).FirstOrDefault(i => myserves.GetDistrictId(District.GetItemAtPosition(i).ToString()) == DistrictId));
+        }
+
+        /// <summary>
+        /// The profile call runs off the UI thread; the fields are filled back on it.
+        /// </summary>
+        async void LoadProfiles()
         {
             // Member types are matched by exact string; any other stored value leaves the form
             // blank.
             if (MemberType == "Dealer")
             {
                 NordalorNewMBServices.DealerProfile[] Dealerdata;
-                Dealerdata = myserves.LoadDealerProfile(MemberId);
+                Dealerdata = await Task.Run(() => myserves.LoadDealerProfile(MemberId));
                 
                 // Every returned record overwrites the fields, so with several rows the last one
                 // wins, and with none the form stays empty.
@@ -179,10 +189,10 @@ namespace Nordalor
                     Transport.Text = "";
 
                     
-                    // The stored district id is used directly as a spinner position, which assumes
-                    // list order matches ids; it is applied before the district adapter may have
-                    // been set, in which case the selection has nothing to act on.
-                    District.SetSelection(Convert.ToInt32(var.DistrictId));
+                    // The member's district id is kept for the update and shown once the district
+                    // list is set.
+                    District_Id = var.DistrictId;
+                    District.SetSelection(await DistrictPosition(District_Id));
 
                 }
             }
@@ -190,7 +200,7 @@ namespace Nordalor
             {
                 NordalorNewMBServices.RepresentiveProfile[] Repdata;
 
-                Repdata = myserves.LoadRepProfile(MemberId);
+                Repdata = await Task.Run(() => myserves.LoadRepProfile(MemberId));
                 
                 foreach (NordalorNewMBServices.RepresentiveProfile var1 in Repdata)
                 {
@@ -212,14 +222,15 @@ namespace Nordalor
                     Transport.Visibility = ViewStates.Invisible;
                     CompanyNm.Visibility = ViewStates.Invisible;
 
-                    District.SetSelection(Convert.ToInt32(var1.DistrictId));
+                    District_Id = var1.DistrictId;
+                    District.SetSelection(await DistrictPosition(District_Id));
                 }
             }
             if (MemberType == "Electrician")
             {
                 NordalorNewMBServices.ElectricianProfile[] Electricdata;
 
-                Electricdata = myserves.LoadElectricianProfile(MemberId);
+                Electricdata = await Task.Run(() => myserves.LoadElectricianProfile(MemberId));
                 
                 foreach (NordalorNewMBServices.ElectricianProfile var2 in Electricdata)
                 {
@@ -237,7 +248,8 @@ namespace Nordalor
                     Transport.Visibility = ViewStates.Invisible;
                     CompanyNm.Visibility = ViewStates.Invisible;
 
-                    District.SetSelection(Convert.ToInt32(var2.DistrictId));
+                    District_Id = var2.DistrictId;
+                    District.SetSelection(await DistrictPosition(District_Id));
 
                 }
             }
@@ -268,9 +280,8 @@ namespace Nordalor
                     String MID = preferences.GetString("CustId", null);
                     String MType = preferences.GetString("CustType", null);
                     
-                    // Field text is read on a worker thread here. Two empty strings fill positions
-                    // the form does not supply.
-                    long status = myserves.UpdateMembersProfile(Convert.ToInt64(MID), CompanyNm.Text, FullName.Text, MobileNo2.Text, Aadhar.Text, Address.Text, City.Text, GST.Text, Pincode.Text, "", "", MType);
+                    // Field text is read on a worker thread here, with the selected district id.
+                    long status = myserves.UpdateMembersProfile(Convert.ToInt64(MID), CompanyNm.Text, FullName.Text, MobileNo2.Text, Aadhar.Text, Address.Text, City.Text, GST.Text, Pincode.Text, Transport.Text, District_Id.ToString(), MType);
 
                     ProfileValidation(status);
                 }

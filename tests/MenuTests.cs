@@ -58,10 +58,12 @@ namespace Nordalor.Tests
             Assert.Contains(field, screen);
             Assert.Contains("UPMob1 EditText \"" + mobile + "\" disabled", screen);
             string address = "Door " + System.DateTime.Now.Ticks % 10000;
-            screen = Run("type UPadres " + address, "click btn_update");
+            bool mysuru = screen.Contains("*Mysuru");
+            screen = Run("type UPadres " + address, "select UPdist " + (mysuru ? 2 : 1), "click btn_update");
             Assert.Contains("dialog: Success: Profile Updated Successfully [Ok]", screen);
             screen = Run("dialog Ok", "click menu_home", "click menu_profile");
             Assert.Contains("UPadres EditText \"" + address + "\"", screen);
+            Assert.Contains(mysuru ? "*Belagavi" : "*Mysuru", screen);
         }
     }
 }
