@@ -54,13 +54,13 @@ namespace Nordalor
 
         private void CheckDealerMobileNoExisted()
         {
-            MobileNo1.FocusChange += delegate (object sender, View.FocusChangeEventArgs e)
+            MobileNo1.FocusChange += async delegate (object sender, View.FocusChangeEventArgs e)
             {
                 bool hasFocus = e.HasFocus;
 
                 if (hasFocus == false)
                 {
-                    var info = myserves.CheckMobileNumberValidation(MobileNo1.Text.Trim());
+                    var info = await Task.Run(() => myserves.CheckMobileNumberValidation(MobileNo1.Text.Trim()));
 
                     if (info == "Yes")
                     {
@@ -119,9 +119,10 @@ namespace Nordalor
                             DealerValidation(DealrId);
 
                         }
+                        butnCount = 0;
                     };
                 }
-                catch (Exception exp) { }
+                catch (Exception) { butnCount = 0; DealerValidation(0); }
             });
           
 
@@ -207,11 +208,11 @@ namespace Nordalor
             handler.Post(myre);
         }
 
-        void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        async void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             string selectedItem = spinner.GetItemAtPosition(e.Position).ToString();
-            District_Id = Convert.ToInt64(myserves.GetDistrictId(selectedItem));
+            District_Id = Convert.ToInt64(await Task.Run(() => myserves.GetDistrictId(selectedItem)));
         }
 
     }

@@ -71,7 +71,7 @@ namespace Nordalor
 
         private void GetReferenceDealerDetails()
         {
-            RefDelMobile.FocusChange += delegate (object sender, View.FocusChangeEventArgs e)
+            RefDelMobile.FocusChange += async delegate (object sender, View.FocusChangeEventArgs e)
             {
                 bool hasFocus = e.HasFocus;
 
@@ -79,7 +79,7 @@ namespace Nordalor
                 {
                     if (RefDelMobile.Text.Length == 10)
                     {
-                        var infos = myserves.GetAutoCompleteDealerData(RefDelMobile.Text);
+                        var infos = await Task.Run(() => myserves.GetAutoCompleteDealerData(RefDelMobile.Text));
 
                         if (infos.Length > 0)
                         {
@@ -109,13 +109,13 @@ namespace Nordalor
 
         private void CheckElectricinaMobileNoExisted()
         {
-            MobileNo1.FocusChange += delegate (object sender, View.FocusChangeEventArgs e)
+            MobileNo1.FocusChange += async delegate (object sender, View.FocusChangeEventArgs e)
             {
                 bool hasFocus = e.HasFocus;
 
                 if (hasFocus == false)
                 {
-                    var info = myserves.CheckMobileNumberValidation(MobileNo1.Text.Trim());
+                    var info = await Task.Run(() => myserves.CheckMobileNumberValidation(MobileNo1.Text.Trim()));
 
                     if (info == "Yes")
                     {
@@ -173,11 +173,11 @@ namespace Nordalor
             iHandler.Post(myRunnable);
         }
 
-        void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        async void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             string selectedItem = spinner.GetItemAtPosition(e.Position).ToString();
-            District_Id = Convert.ToInt64(myserves.GetDistrictId(selectedItem));
+            District_Id = Convert.ToInt64(await Task.Run(() => myserves.GetDistrictId(selectedItem)));
         }
 
         private async void AddElectricianButtonClicked(object sender, EventArgs e)
@@ -210,12 +210,12 @@ namespace Nordalor
 
                             }
                         }
-                     
+                        butnCount = 0;
                        
 
                     };
                 }
-                catch (Exception exp) { }
+                catch (Exception) { butnCount = 0; ElectricianValidation(0); }
             });
 
 

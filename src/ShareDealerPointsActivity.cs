@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Services.Description;
 using Android.App;
@@ -27,7 +28,7 @@ namespace Nordalor
 
         int butnCount;
         NordalorNewMBServices.NordalorNewWebServices myserves = new NordalorNewMBServices.NordalorNewWebServices();
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.ShareDealerPoints);
@@ -44,7 +45,7 @@ namespace Nordalor
             TransferDP = FindViewById<EditText>(Resource.Id.TransferDP);
             TransferEP = FindViewById<EditText>(2131230774);
             Btn_Transfer = FindViewById<Button>(Resource.Id.cmdShareDealer);
-            APPFunctions[] APPFunctions = myserves.LoadAppFunctions();
+            APPFunctions[] APPFunctions = await Task.Run(() => myserves.LoadAppFunctions());
             if (APPFunctions[0].TransferDP == true)
             {
                 Btn_Transfer.Visibility = ViewStates.Visible;
@@ -158,7 +159,7 @@ namespace Nordalor
                         Btn_Transfer.SetBackgroundColor(Color.Gray);
                         Toast.MakeText(this, "Transfer DP shouldn't greater than Dealer Points", ToastLength.Long).Show();
                     }
-                    else
+                    else if (TransferEP.Text == "" || TransferEP.Text == "." || System.Convert.ToDecimal(TransferEP.Text) <= Act_EP)
                     {
                         Btn_Transfer.Enabled = true;
                         Btn_Transfer.SetBackgroundColor(Color.OrangeRed);
@@ -184,7 +185,7 @@ namespace Nordalor
                         Btn_Transfer.SetBackgroundColor(Color.Gray);
                         Toast.MakeText(this, "Transfer EP shouldn't greater than Electrician Points", ToastLength.Long).Show();
                     }
-                    else
+                    else if (TransferDP.Text == "" || TransferDP.Text == "." || System.Convert.ToDecimal(TransferDP.Text) <= Act_DP)
                     {
                         Btn_Transfer.Enabled = true;
                         Btn_Transfer.SetBackgroundColor(Color.OrangeRed);
@@ -209,9 +210,8 @@ namespace Nordalor
             {
                 try
                 {
-                    if (butnCount == 0 && SubDealer_Id > 0)
+                    if (SubDealer_Id > 0 && Interlocked.Exchange(ref butnCount, 1) == 0)
                     {
-                        butnCount = 1;
                         decimal ValidDP = 0, ValidEP = 0;
                         if (TransferDP.Text != "")
                         {
@@ -225,9 +225,9 @@ namespace Nordalor
                         PointsValidation(key);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-
+                    PointsValidation("No");
                 }
             });
         }
@@ -261,6 +261,7 @@ namespace Nordalor
                 }
                 else if (Result == "No")
                 {
+                    butnCount = 0;
                     Toast.MakeText(this, "Points Transfer Problem, Please contact Admin..", ToastLength.Long).Show();
                 }
 

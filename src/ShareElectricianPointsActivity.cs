@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Services.Description;
 using Android.App;
@@ -27,7 +28,7 @@ namespace Nordalor
 
         int butnCount;
         NordalorNewMBServices.NordalorNewWebServices myserves = new NordalorNewMBServices.NordalorNewWebServices();
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.ShareElectricianPoint);
@@ -42,7 +43,7 @@ namespace Nordalor
             ElectricianName = FindViewById<TextView>(Resource.Id.ElectricianName);
             TransferEP = FindViewById<EditText>(2131230775);
             Btn_TransferEP = FindViewById<Button>(Resource.Id.cmdShareElect);
-            APPFunctions[] APPFunctions = myserves.LoadAppFunctions();
+            APPFunctions[] APPFunctions = await Task.Run(() => myserves.LoadAppFunctions());
             if (APPFunctions[0].TransferEP == true)
             {
                 Btn_TransferEP.Visibility = ViewStates.Visible;
@@ -176,9 +177,8 @@ namespace Nordalor
             {
                 try
                 {
-                    if (butnCount == 0 && SubElectrician_Id > 0)
+                    if (SubElectrician_Id > 0 && Interlocked.Exchange(ref butnCount, 1) == 0)
                     {
-                        butnCount = 1;
                         decimal ValidEP = 0;
                         if (TransferEP.Text != "")
                         {
@@ -188,9 +188,9 @@ namespace Nordalor
                         PointsValidation(key);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-
+                    PointsValidation("No");
                 }
             });
         }
@@ -222,6 +222,7 @@ namespace Nordalor
                 }
                 else if (Result == "No")
                 {
+                    butnCount = 0;
                     Toast.MakeText(this, "Points Transfer Problem, Please contact Admin..", ToastLength.Long).Show();
                 }
             });

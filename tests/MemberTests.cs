@@ -14,7 +14,7 @@ namespace Nordalor.Tests
         public void DealerAddsADealerWithAFreeMobile()
         {
             OpenMenu("9000000001", "ravi123");
-            var screen = Run("click AddDealer", "type etmobileno1 9000000002", "type etFullNm Naveen Stores");
+            var screen = Run("click AddDealer", "type etmobileno1 9000000002", "click AddDealerBtn", "type etFullNm Naveen Stores");
             Assert.Contains("dialog: Warning!: Mobile Number already Existed [Ok]", screen);
             Assert.Contains("AddDealerBtn Button \"Add Dealer\" disabled", Run("dialog Ok"));
             string mobile = NewMobile();
@@ -29,7 +29,7 @@ namespace Nordalor.Tests
         public void DealerAddsAnElectricianOfHisOwn()
         {
             OpenMenu("9000000001", "ravi123");
-            var screen = Run("click AddElect");
+            var screen = Run("click AddElect", "click AddElectricianBtn");
             Assert.Contains("rfDelLayout TextInputLayout invisible", screen);
             string mobile = NewMobile();
             screen = Run("type etmobileno1 " + mobile, "type etFullNm Ramesh Babu", "click AddElectricianBtn");
@@ -64,6 +64,10 @@ namespace Nordalor.Tests
             Assert.Contains("SubdealerName TextView \"Suresh Rao\"", screen);
             Assert.Contains("toast: Transfer DP shouldn't greater than Dealer Points", screen);
             Assert.Contains("cmdShareDealer Button \"Transfer\" disabled", screen);
+            screen = Run("type TransferEPValue 999999", "type TransferDP 10");
+            Assert.Contains("cmdShareDealer Button \"Transfer\" disabled", screen);
+            screen = Run("type TransferEPValue ", "type TransferDP 10", "type TransferDP .", "click cmdShareDealer");
+            Assert.Contains("toast: Points Transfer Problem, Please contact Admin..", screen);
             screen = Run("type TransferDP 10", "click cmdShareDealer");
             Assert.Contains("dialog: Success: Points Transfered Successfully [Ok]", screen);
             screen = Run("dialog Ok");
@@ -82,6 +86,7 @@ namespace Nordalor.Tests
             screen = Run("type ElectricianMobile 9100000002", "type TransferElectEP " + (held + 1));
             Assert.Contains("ElectricianName TextView \"Vijay Naik\"", screen);
             Assert.Contains("toast: Transfer EP shouldn't greater than Electrician Points", screen);
+            Assert.Contains("toast: Points Transfer Problem, Please contact Admin..", Run("type TransferElectEP 5", "type TransferElectEP .", "click cmdShareElect"));
             screen = Run("type TransferElectEP 5", "click cmdShareElect");
             Assert.Contains("dialog: Success: Points Transfered Successfully [Ok]", screen);
             screen = Run("dialog Ok");
