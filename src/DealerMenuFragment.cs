@@ -4,6 +4,7 @@ using Android.Widget;
 using Android.Webkit;
 using Android.Content;
 using System;
+using System.Threading.Tasks;
 using Nordalor.NordalorNewMBServices;
 using Android.Support.V4.App;
 using Android.Graphics;
@@ -81,10 +82,7 @@ namespace Nordalor
             string CustId = prefs.GetString("CustId", null);
             CurrentDealerId =Convert.ToInt64( CustId);
 
-            decimal[] Points=myserves.LoadDealer_ElectricianPoints(CurrentDealerId);
-
-            Dp.Text = Points[0].ToString();
-            Ep.Text = Points[1].ToString();
+            LoadPoints();
             #endregion
 
             #region Webview Load
@@ -111,6 +109,17 @@ namespace Nordalor
             #endregion
 
             return view;
+        }
+        private async void LoadPoints()
+        {
+            try
+            {
+                decimal[] Points = await Task.Run(() => myserves.LoadDealer_ElectricianPoints(CurrentDealerId));
+
+                Dp.Text = Points[0].ToString();
+                Ep.Text = Points[1].ToString();
+            }
+            catch (Exception) { }
         }
         private void AddDealerCard_Click(object sender, EventArgs e)
         {

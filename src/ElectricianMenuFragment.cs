@@ -3,6 +3,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Webkit;
 using System;
+using System.Threading.Tasks;
 using Nordalor.NordalorNewMBServices;
 using Android.Support.V4.App;
 using Android.Content;
@@ -60,10 +61,7 @@ namespace Nordalor
             string CustId = prefs.GetString("CustId", null);
             ElectricnId = Convert.ToInt64(CustId);
 
-            decimal Points = myserves.LoadElectricianPoints(ElectricnId);
-
-            
-            EP.Text = Points.ToString();
+            LoadPoints();
 
          
 
@@ -87,6 +85,17 @@ namespace Nordalor
         }
 
         
+
+        private async void LoadPoints()
+        {
+            try
+            {
+                decimal Points = await Task.Run(() => myserves.LoadElectricianPoints(ElectricnId));
+
+                EP.Text = Points.ToString();
+            }
+            catch (Exception) { }
+        }
 
         private void LogoutCard_Click(object sender, EventArgs e)
         {

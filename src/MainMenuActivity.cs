@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -14,7 +15,7 @@ namespace Nordalor
     {
         string CustType;
 
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.MainMenu);
@@ -22,7 +23,7 @@ namespace Nordalor
             ISharedPreferences prefs = Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
             CustType = prefs.GetString("CustType", null);
             if (CustType == "Dealer")
-                SaveDealerRoles(Convert.ToInt64(prefs.GetString("CustId", null)));
+                await Task.Run(() => SaveDealerRoles(Convert.ToInt64(prefs.GetString("CustId", null))));
 
             var navigation = FindViewById<BottomNavigationView>(Resource.Id.navigation);
             navigation.InflateMenu(Resource.Menu.navigation);

@@ -44,9 +44,9 @@ namespace Nordalor
             LoadDealerPoints();
             LoadDealerGifts();
         }
-        private void LoadDealerPoints()
+        private async void LoadDealerPoints()
         {
-            decimal Points = myserves.GetDealerPointsPoints(DealerId);
+            decimal Points = await Task.Run(() => myserves.GetDealerPointsPoints(DealerId));
             txtDealerPoints.Text = "Dealer Points: " + Points.ToString();
         }
         private async void LoadDealerGifts()

@@ -44,9 +44,9 @@ namespace Nordalor
             LoadElectPoints();
             LoadElectGifts();
         }
-        private void LoadElectPoints()
+        private async void LoadElectPoints()
         {
-            decimal ElectPoints = myserves.GetElectricianPoints(ElectId);
+            decimal ElectPoints = await Task.Run(() => myserves.GetElectricianPoints(ElectId));
             txtElectPoints.Text = "Electrician Points: " + ElectPoints.ToString();
         }
         private async void LoadElectGifts()

@@ -20,7 +20,7 @@ namespace Nordalor
         long State_Id;
         long District_Id;
 
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.StateDistrict);
@@ -38,7 +38,7 @@ namespace Nordalor
                 txt.Visibility = Android.Views.ViewStates.Invisible;
 
                 var spinner = FindViewById<Spinner>(Resource.Id.spinner1);
-                var adapter = new ArrayAdapter(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, myservs.GetStateList());
+                var adapter = new ArrayAdapter(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, await Task.Run(() => myservs.GetStateList()));
                 spinner.Adapter = adapter;
                 spinner.ItemSelected += spinner_ItemSelected;
 
@@ -55,20 +55,20 @@ namespace Nordalor
 
         }
 
-        private void spinner_ItemSelected(object sender, Android.Widget.AdapterView.ItemSelectedEventArgs e)
+        private async void spinner_ItemSelected(object sender, Android.Widget.AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
 
             string statename = spinner.GetItemAtPosition(e.Position).ToString();
-            State_Id = Convert.ToInt64(myservs.GetStateId(statename));
+            State_Id = Convert.ToInt64(await Task.Run(() => myservs.GetStateId(statename)));
 
             if (State_Id == 0 || State_Id == 1 || State_Id == 2)
             {
-                var adapter2 = new ArrayAdapter(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, myservs.GetDistrictList(State_Id));
+                var adapter2 = new ArrayAdapter(this, Android.Resource.Layout.SimpleSpinnerDropDownItem, await Task.Run(() => myservs.GetDistrictList(State_Id)));
                 Spiner2.Adapter = adapter2;
                 Spiner2.ItemSelected += spinner2_ItemSelected;
 
-                int x = myservs.GetDistrictList(State_Id).Count();
+                int x = (await Task.Run(() => myservs.GetDistrictList(State_Id))).Count();
                 if (x > 0)
                 {
 
@@ -92,12 +92,12 @@ namespace Nordalor
             }
         }
 
-        private void spinner2_ItemSelected(object sender, Android.Widget.AdapterView.ItemSelectedEventArgs e)
+        private async void spinner2_ItemSelected(object sender, Android.Widget.AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
 
             string statename = spinner.GetItemAtPosition(e.Position).ToString();
-            District_Id = Convert.ToInt64(myservs.GetDistrictId(statename));
+            District_Id = Convert.ToInt64(await Task.Run(() => myservs.GetDistrictId(statename)));
         }
 
         async void translateButtonClicked(object sender, EventArgs e)
