@@ -68,7 +68,7 @@ namespace Nordalor
                 Spiner2.Adapter = adapter2;
                 Spiner2.ItemSelected += spinner2_ItemSelected;
 
-                int x = (await Task.Run(() => myservs.GetDistrictList(State_Id))).Count();
+                int x = adapter2.Count;
                 if (x > 0)
                 {
 
