@@ -36,7 +36,7 @@ namespace Nordalor
             DealerId = Convert.ToInt64(DealerIDString);
             string CustomerType = pref.GetString("CustType", null);
 
-            pb = FindViewById<ProgressBar>(2131230948);
+            pb = FindViewById<ProgressBar>(Resource.Id.pbDealerGift);
             pb.Visibility = ViewStates.Invisible;
             lstViewData = FindViewById<ListView>(Resource.Id.listView2);
             txtDealerPoints = FindViewById<TextView>(Resource.Id.textView2);

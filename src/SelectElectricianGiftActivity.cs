@@ -36,7 +36,7 @@ namespace Nordalor
             ElectId = Convert.ToInt64(ElectIDString);
             string CustomerType = pref.GetString("CustType", null);
 
-            pb = FindViewById<ProgressBar>(2131230947);
+            pb = FindViewById<ProgressBar>(Resource.Id.pbElectGift);
             pb.Visibility = ViewStates.Invisible;
             lstViewData = FindViewById<ListView>(Resource.Id.listView4);
             txtElectPoints = FindViewById<TextView>(Resource.Id.textView3);

@@ -32,18 +32,18 @@ namespace Nordalor
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.ShareDealerPoints);
-            pb = FindViewById<ProgressBar>(2131230950);
+            pb = FindViewById<ProgressBar>(Resource.Id.pbShareDealer);
             pb.Visibility = ViewStates.Invisible;
             ISharedPreferences pref = global::Android.App.Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
             string CustomerId = pref.GetString("CustId", null);
             CurrentDealerId = System.Convert.ToInt64(CustomerId);
-            LastTransaction = FindViewById<TextView>(2131231042);
+            LastTransaction = FindViewById<TextView>(Resource.Id.LastTransaction);
             DealerPoints = FindViewById<TextView>(Resource.Id.CurrDPValue);
-            ElectricianPoints = FindViewById<TextView>(2131230736);
+            ElectricianPoints = FindViewById<TextView>(Resource.Id.CurrEPValue);
             SubDealerMobile = FindViewById<EditText>(Resource.Id.SubdealerMobile);
             SubDealerName = FindViewById<TextView>(Resource.Id.SubdealerName);
             TransferDP = FindViewById<EditText>(Resource.Id.TransferDP);
-            TransferEP = FindViewById<EditText>(2131230774);
+            TransferEP = FindViewById<EditText>(Resource.Id.TransferEPValue);
             Btn_Transfer = FindViewById<Button>(Resource.Id.cmdShareDealer);
             APPFunctions[] APPFunctions = await Task.Run(() => myserves.LoadAppFunctions());
             if (APPFunctions[0].TransferDP == true)

@@ -32,16 +32,16 @@ namespace Nordalor
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.ShareElectricianPoint);
-            pb = FindViewById<ProgressBar>(2131230949);
+            pb = FindViewById<ProgressBar>(Resource.Id.pbShareElect);
             pb.Visibility = ViewStates.Invisible;
             ISharedPreferences pref = global::Android.App.Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
             string CustomerId = pref.GetString("CustId", null);
             CurrentDealerId = System.Convert.ToInt64(CustomerId);
-            LastTranscan = FindViewById<TextView>(2131231044);
-            ElectricianPoints = FindViewById<TextView>(2131230734);
+            LastTranscan = FindViewById<TextView>(Resource.Id.LastTransactionElect);
+            ElectricianPoints = FindViewById<TextView>(Resource.Id.CurrElectEPValue);
             ElectricianMobile = FindViewById<EditText>(Resource.Id.ElectricianMobile);
             ElectricianName = FindViewById<TextView>(Resource.Id.ElectricianName);
-            TransferEP = FindViewById<EditText>(2131230775);
+            TransferEP = FindViewById<EditText>(Resource.Id.TransferElectEP);
             Btn_TransferEP = FindViewById<Button>(Resource.Id.cmdShareElect);
             APPFunctions[] APPFunctions = await Task.Run(() => myserves.LoadAppFunctions());
             if (APPFunctions[0].TransferEP == true)
