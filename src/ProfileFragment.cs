@@ -76,7 +76,7 @@ namespace Nordalor
             Transport = v.FindViewById<EditText>(Resource.Id.UPtrans);
 
             Updtbtn = v.FindViewById<Button>(Resource.Id.btn_update);
-            Updtbtn.Click += AddProfileButtonClicked;
+            Updtbtn.Click += UpdateProfileButtonClicked;
 
             //Loading Function For District
             LoadDistrictList();
@@ -142,10 +142,10 @@ namespace Nordalor
         async void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
-            string toast = spinner.GetItemAtPosition(e.Position).ToString();
+            string selectedItem = spinner.GetItemAtPosition(e.Position).ToString();
 
             //Getting District ID from myserves methods
-            District_Id = Convert.ToInt64(await Task.Run(() => myserves.GetDistrictId(toast)));
+            District_Id = Convert.ToInt64(await Task.Run(() => myserves.GetDistrictId(selectedItem)));
 
         }
 
@@ -173,25 +173,25 @@ namespace Nordalor
                 
                 // Every returned record overwrites the fields, so with several rows the last one
                 // wins, and with none the form stays empty.
-                foreach (NordalorNewMBServices.DealerProfile var in Dealerdata)
+                foreach (NordalorNewMBServices.DealerProfile profile in Dealerdata)
                 {
                     MobileNo1.Enabled = false;
-                    MemberName.Text = "Dealer :" + var.Fullname;
-                    CompanyNm.Text = var.CompanyNm;
-                    FullName.Text = var.Fullname;
-                    MobileNo1.Text = var.Mobile1;
-                    MobileNo2.Text = var.Mobile2;
-                    Address.Text = var.Address;
-                    City.Text = var.City;
-                    Pincode.Text = var.Pincode;
-                    Aadhar.Text = var.Aadhar;
-                    GST.Text = var.GST;
+                    MemberName.Text = "Dealer :" + profile.Fullname;
+                    CompanyNm.Text = profile.CompanyNm;
+                    FullName.Text = profile.Fullname;
+                    MobileNo1.Text = profile.Mobile1;
+                    MobileNo2.Text = profile.Mobile2;
+                    Address.Text = profile.Address;
+                    City.Text = profile.City;
+                    Pincode.Text = profile.Pincode;
+                    Aadhar.Text = profile.Aadhar;
+                    GST.Text = profile.GST;
                     Transport.Text = "";
 
                     
                     // The member's district id is kept for the update and shown once the district
                     // list is set.
-                    District_Id = var.DistrictId;
+                    District_Id = profile.DistrictId;
                     District.SetSelection(await DistrictPosition(District_Id));
 
                 }
@@ -202,19 +202,19 @@ namespace Nordalor
 
                 Repdata = await Task.Run(() => myserves.LoadRepProfile(MemberId));
                 
-                foreach (NordalorNewMBServices.RepresentiveProfile var1 in Repdata)
+                foreach (NordalorNewMBServices.RepresentiveProfile profile in Repdata)
                 {
                     // The primary mobile number is shown but cannot be edited, and it is not sent
                     // in the update.
                     MobileNo1.Enabled = false;
-                    MemberName.Text = "Representative :" + var1.Fullname;
-                    FullName.Text = var1.Fullname;
-                    MobileNo1.Text = var1.Mobile1;
-                    MobileNo2.Text = var1.Mobile2;
-                    Address.Text = var1.Address;
-                    City.Text = var1.City;
-                    Pincode.Text = var1.Pincode;
-                    Aadhar.Text = var1.Aadhar;
+                    MemberName.Text = "Representative :" + profile.Fullname;
+                    FullName.Text = profile.Fullname;
+                    MobileNo1.Text = profile.Mobile1;
+                    MobileNo2.Text = profile.Mobile2;
+                    Address.Text = profile.Address;
+                    City.Text = profile.City;
+                    Pincode.Text = profile.Pincode;
+                    Aadhar.Text = profile.Aadhar;
 
                     // Representatives and electricians have no company, GST or transport data, so
                     // those fields are hidden but keep their layout space.
@@ -222,7 +222,7 @@ namespace Nordalor
                     Transport.Visibility = ViewStates.Invisible;
                     CompanyNm.Visibility = ViewStates.Invisible;
 
-                    District_Id = var1.DistrictId;
+                    District_Id = profile.DistrictId;
                     District.SetSelection(await DistrictPosition(District_Id));
                 }
             }
@@ -232,23 +232,23 @@ namespace Nordalor
 
                 Electricdata = await Task.Run(() => myserves.LoadElectricianProfile(MemberId));
                 
-                foreach (NordalorNewMBServices.ElectricianProfile var2 in Electricdata)
+                foreach (NordalorNewMBServices.ElectricianProfile profile in Electricdata)
                 {
                     MobileNo1.Enabled = false;
-                    MemberName.Text = "Electrician :" + var2.Fullname;
-                    FullName.Text = var2.Fullname;
-                    MobileNo1.Text = var2.Mobile1;
-                    MobileNo2.Text = var2.Mobile2;
-                    Address.Text = var2.Address;
-                    City.Text = var2.City;
-                    Pincode.Text = var2.Pincode;
-                    Aadhar.Text = var2.Aadhar;
+                    MemberName.Text = "Electrician :" + profile.Fullname;
+                    FullName.Text = profile.Fullname;
+                    MobileNo1.Text = profile.Mobile1;
+                    MobileNo2.Text = profile.Mobile2;
+                    Address.Text = profile.Address;
+                    City.Text = profile.City;
+                    Pincode.Text = profile.Pincode;
+                    Aadhar.Text = profile.Aadhar;
 
                     GST.Visibility = ViewStates.Invisible;
                     Transport.Visibility = ViewStates.Invisible;
                     CompanyNm.Visibility = ViewStates.Invisible;
 
-                    District_Id = var2.DistrictId;
+                    District_Id = profile.DistrictId;
                     District.SetSelection(await DistrictPosition(District_Id));
 
                 }
@@ -260,7 +260,7 @@ namespace Nordalor
         /// The progress bar is hidden again whether the update succeeded or failed, since
         /// UpdateProfile swallows its own errors.
         /// </summary>
-        private async void AddProfileButtonClicked(object sender, EventArgs e)
+        private async void UpdateProfileButtonClicked(object sender, EventArgs e)
         {
             pb.Visibility = ViewStates.Visible;
             await UpdateProfile();
