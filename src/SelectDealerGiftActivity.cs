@@ -23,7 +23,7 @@ namespace Nordalor
         TextView txtDealerPoints;
 
         long DealerId;
-        List<DealerGiftItems> DonorList;
+        List<DealerGiftItems> GiftList;
         NordalorNewMBServices.NordalorNewWebServices myserves = new NordalorNewMBServices.NordalorNewWebServices();
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -61,19 +61,19 @@ namespace Nordalor
             {
                 try
                 {
-                    List<DealerGiftItems> LBInfo = new List<DealerGiftItems>();
-                    DonorList = new List<DealerGiftItems>();
+                    List<DealerGiftItems> lst = new List<DealerGiftItems>();
+                    GiftList = new List<DealerGiftItems>();
                     List<DealerGiftScheme> allGifts = myserves.LoadDealerGiftScheme().ToList();
 
-                    foreach (var LBResult in allGifts)
+                    foreach (var item in allGifts)
                     {
-                        DealerGiftItems Donors = new DealerGiftItems();
-                        Donors.SchemeID = LBResult.SchemeId;
-                        Donors.GiftName = LBResult.Gift;
-                        Donors.GiftPoints = LBResult.GiftPoints;
-                        LBInfo.Add(Donors);
+                        DealerGiftItems objGift = new DealerGiftItems();
+                        objGift.SchemeID = item.SchemeId;
+                        objGift.GiftName = item.Gift;
+                        objGift.GiftPoints = item.GiftPoints;
+                        lst.Add(objGift);
                     }
-                    DonorList = LBInfo.OrderBy(i => i.GiftPoints).ToList();
+                    GiftList = lst.OrderBy(i => i.GiftPoints).ToList();
                     LoadGiftItemstoListview();
                 }
                 catch (Exception ex)
@@ -87,7 +87,7 @@ namespace Nordalor
             Handler mainRun = new Handler(Looper.MainLooper);
             Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
             {
-                lstViewData.Adapter = new DealerGiftListViewAdapter(this, DonorList);
+                lstViewData.Adapter = new DealerGiftListViewAdapter(this, GiftList);
             });
             mainRun.Post(myRunnable);
         }

@@ -23,7 +23,7 @@ namespace Nordalor
         TextView txtElectPoints;
 
         long ElectId;
-        List<ElectricianGiftItems> DonorList;
+        List<ElectricianGiftItems> GiftList;
         NordalorNewMBServices.NordalorNewWebServices myserves = new NordalorNewMBServices.NordalorNewWebServices();
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -61,19 +61,19 @@ namespace Nordalor
             {
                 try
                 {
-                    List<ElectricianGiftItems> LBInfo = new List<ElectricianGiftItems>();
-                    DonorList = new List<ElectricianGiftItems>();
+                    List<ElectricianGiftItems> lst = new List<ElectricianGiftItems>();
+                    GiftList = new List<ElectricianGiftItems>();
                     List<ElectricianGiftScheme> allGifts = myserves.LoadElectricianGiftScheme().ToList();
 
-                    foreach (var LBResult in allGifts)
+                    foreach (var item in allGifts)
                     {
-                        ElectricianGiftItems Donors = new ElectricianGiftItems();
-                        Donors.SchemeID = LBResult.SchemeId;
-                        Donors.GiftName = LBResult.Gift;
-                        Donors.GiftPoints = LBResult.GiftPoints;
-                        LBInfo.Add(Donors);
+                        ElectricianGiftItems objGift = new ElectricianGiftItems();
+                        objGift.SchemeID = item.SchemeId;
+                        objGift.GiftName = item.Gift;
+                        objGift.GiftPoints = item.GiftPoints;
+                        lst.Add(objGift);
                     }
-                    DonorList = LBInfo.OrderBy(i => i.GiftPoints).ToList();
+                    GiftList = lst.OrderBy(i => i.GiftPoints).ToList();
                     LoadGiftItemstoListview();
                 }
                 catch (Exception ex)
@@ -87,7 +87,7 @@ namespace Nordalor
             Handler mainRun = new Handler(Looper.MainLooper);
             Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
             {
-                lstViewData.Adapter = new ElectricianGiftListViewAdapter(this, DonorList);
+                lstViewData.Adapter = new ElectricianGiftListViewAdapter(this, GiftList);
             });
             mainRun.Post(myRunnable);
         }
