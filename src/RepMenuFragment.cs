@@ -52,13 +52,13 @@ namespace Nordalor
             Logout = view.FindViewById<CardView>(Resource.Id.LogoutCardView);
             Logout.Click += LogoutCard_Click;
 
-            ISharedPreferences CaseSheetCounselorPref = Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
+            ISharedPreferences prefs = Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
 
-            String CustIdPref = CaseSheetCounselorPref.GetString("CustId", null);
+            String CustIdPref = prefs.GetString("CustId", null);
             // Convert.ToInt64 of a null string yields 0, so a missing "CustId" entry leaves
             // CurrentRepId at 0; a non-numeric stored value throws FormatException here and stops
             // the view from being built.
-            CurrentRepId = Convert.ToInt64(CustIdPref); ;
+            CurrentRepId = Convert.ToInt64(CustIdPref);
             bool NetConnectStatus = CheckInternetConnection();
             if (NetConnectStatus == true)
             {
@@ -95,11 +95,11 @@ namespace Nordalor
             bool NetConnectStatus = CheckInternetConnection();
             if (NetConnectStatus == true)
             {
-                Intent NewAnme1Intent = new Intent(this.Activity, typeof(AddDealerDetailsActivity));
+                Intent intent = new Intent(this.Activity, typeof(AddDealerDetailsActivity));
                 // ClearTop reuses an existing instance of the target activity on the back stack,
                 // so repeated taps do not pile up copies of the same screen.
-                NewAnme1Intent.AddFlags(ActivityFlags.ClearTop);
-                StartActivity(NewAnme1Intent);
+                intent.AddFlags(ActivityFlags.ClearTop);
+                StartActivity(intent);
             }
             else
             {
@@ -112,9 +112,9 @@ namespace Nordalor
             bool NetConnectStatus = CheckInternetConnection();
             if (NetConnectStatus == true)
             {
-                Intent NewAnme1Intent = new Intent(this.Activity, typeof(AddElectricianDetailsActivity));
-                NewAnme1Intent.AddFlags(ActivityFlags.ClearTop);
-                StartActivity(NewAnme1Intent);
+                Intent intent = new Intent(this.Activity, typeof(AddElectricianDetailsActivity));
+                intent.AddFlags(ActivityFlags.ClearTop);
+                StartActivity(intent);
             }
             else
             {
@@ -127,9 +127,9 @@ namespace Nordalor
             bool NetConnectStatus = CheckInternetConnection();
             if (NetConnectStatus == true)
             {
-                Intent NewAnme1Intent = new Intent(this.Activity, typeof(DealerReportActivity));
-                NewAnme1Intent.AddFlags(ActivityFlags.ClearTop);
-                StartActivity(NewAnme1Intent);
+                Intent intent = new Intent(this.Activity, typeof(DealerReportActivity));
+                intent.AddFlags(ActivityFlags.ClearTop);
+                StartActivity(intent);
             }
             else
             {
@@ -146,8 +146,8 @@ namespace Nordalor
             {
                 // Unlike the other tiles, logout is started without ClearTop and only after the
                 // user confirms with "Yes".
-                Intent NewAnme1Intent = new Intent(this.Activity, typeof(LogoutActivity));
-                StartActivity(NewAnme1Intent);
+                Intent intent = new Intent(this.Activity, typeof(LogoutActivity));
+                StartActivity(intent);
             });
             alertDiag.SetNegativeButton("No", (senderAlert, args) =>
             {
