@@ -24,11 +24,11 @@ namespace Nordalor
             SetContentView(Resource.Layout.Changepwd);
             pb = FindViewById<ProgressBar>(Resource.Id.pbLoading);
             pb.Visibility = ViewStates.Invisible;
-            Button FromButn = FindViewById<Button>(Resource.Id.ChangePwdbtn);            
-            FromButn.Click += translateButtonClicked;
+            Button ChangePwdButn = FindViewById<Button>(Resource.Id.ChangePwdbtn);            
+            ChangePwdButn.Click += ChangePasswordButtonClicked;
         }
 
-        private async void translateButtonClicked(object sender, EventArgs e)
+        private async void ChangePasswordButtonClicked(object sender, EventArgs e)
         {
             pb.Visibility = ViewStates.Visible;
             await ChangePassword();
@@ -48,11 +48,11 @@ namespace Nordalor
 
                 if(Updatepword.Length >= 4)
                     {
-                    NordalorMBWebService myesrve = new NordalorMBWebService();
+                    NordalorMBWebService myserves = new NordalorMBWebService();
                     try
                     {
 
-                        bool retVal = myesrve.UpdateForgotPassword(Memberid, Updatepword);
+                        bool retVal = myserves.UpdateForgotPassword(Memberid, Updatepword);
 
                         if (retVal == true)
                         {
@@ -61,11 +61,9 @@ namespace Nordalor
                             var StateId = preferences.GetString("StateId", null);
                             var DistrictId = preferences.GetString("DistrictId", null);
 
-                            System.Collections.Generic.List<String> retornVal = new System.Collections.Generic.List<string>();
-
-                            retornVal = myesrve.CustomerLoginPassword(Memberid, Updatepword, Convert.ToInt64(StateId), Convert.ToInt64(DistrictId)).ToList();
+                            System.Collections.Generic.List<String> retornVal = myserves.CustomerLoginPassword(Memberid, Updatepword, Convert.ToInt64(StateId), Convert.ToInt64(DistrictId)).ToList();
                             Int64 Custid = Convert.ToInt64(retornVal[0]);
-                            String CustomerType = retornVal[1].ToString();
+                            String CustomerType = retornVal[1];
                             if (Custid > 0)
                             {
                                 ISharedPreferences preferences1 = Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
@@ -74,8 +72,8 @@ namespace Nordalor
                                 editor.PutString("CustType", CustomerType);
                                 editor.Commit();
 
-                                var EnquiryWebView = new Intent(this, typeof(ViewWebActivity));
-                                StartActivity(EnquiryWebView);
+                                var DashboardPage = new Intent(this, typeof(ViewWebActivity));
+                                StartActivity(DashboardPage);
                             }
                             else
                             {
