@@ -68,8 +68,7 @@ namespace Nordalor
                 Spiner2.Adapter = adapter2;
                 Spiner2.ItemSelected += spinner2_ItemSelected;
 
-                int x = adapter2.Count;
-                if (x > 0)
+                if (adapter2.Count > 0)
                 {
 
                     Spiner2.Visibility = Android.Views.ViewStates.Visible;
@@ -96,8 +95,8 @@ namespace Nordalor
         {
             Spinner spinner = (Spinner)sender;
 
-            string statename = spinner.GetItemAtPosition(e.Position).ToString();
-            District_Id = Convert.ToInt64(await Task.Run(() => myservs.GetDistrictId(statename)));
+            string districtname = spinner.GetItemAtPosition(e.Position).ToString();
+            District_Id = Convert.ToInt64(await Task.Run(() => myservs.GetDistrictId(districtname)));
         }
 
         async void translateButtonClicked(object sender, EventArgs e)
@@ -105,11 +104,11 @@ namespace Nordalor
             pb.Visibility = Android.Views.ViewStates.Visible;
 
 
-            await myMethod();
+            await SaveStateDistrict();
             pb.Visibility = Android.Views.ViewStates.Gone;
         }
 
-        private async Task myMethod()
+        private async Task SaveStateDistrict()
         {
             await Task.Run(() =>
             {
