@@ -142,13 +142,13 @@ namespace Nordalor
                 try
                 {
                     ArrayAdapter adapter = new ArrayAdapter(this, Android.Resource.Layout.SimpleListItem1, myserves.LoadDistrictList());
-                    GetDistrict(adapter);
+                    SetDistricts(adapter);
                 }
                 catch (Exception) { }
             });
         }
 
-        public void GetDistrict(ArrayAdapter adapter)
+        public void SetDistricts(ArrayAdapter adapter)
         {
             Handler iHandler = new Handler(Looper.MainLooper);
             Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
@@ -162,7 +162,7 @@ namespace Nordalor
         public void DealerValidation(long DealerId)
         {
             Handler handler = new Handler(Looper.MainLooper);
-            Java.Lang.Runnable myre = new Java.Lang.Runnable(() =>
+            Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
             {
                 if (DealerId > 0)
                 {
@@ -205,7 +205,7 @@ namespace Nordalor
                 }
 
             });
-            handler.Post(myre);
+            handler.Post(myRunnable);
         }
 
         async void spinner_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)

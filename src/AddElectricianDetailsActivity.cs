@@ -62,7 +62,7 @@ namespace Nordalor
 
 
             LoadDistrictList();
-            CheckElectricinaMobileNoExisted();
+            CheckElectricianMobileNoExisted();
             GetReferenceDealerDetails();
             AddElctbuttn = FindViewById<Button>(Resource.Id.AddElectricianBtn);
             AddElctbuttn.Click += AddElectricianButtonClicked;
@@ -83,10 +83,10 @@ namespace Nordalor
 
                         if (infos.Length > 0)
                         {
-                            foreach (var disinfo in infos)
+                            foreach (var dealer in infos)
                             {
-                                RefDealName.Text = "Ref Dealer Name: " + disinfo.DealerName;
-                                Ref_DealerId = disinfo.Dealr_id;
+                                RefDealName.Text = "Ref Dealer Name: " + dealer.DealerName;
+                                Ref_DealerId = dealer.Dealr_id;
                             }
                         }
                         else
@@ -107,7 +107,7 @@ namespace Nordalor
             };
         }
 
-        private void CheckElectricinaMobileNoExisted()
+        private void CheckElectricianMobileNoExisted()
         {
             MobileNo1.FocusChange += async delegate (object sender, View.FocusChangeEventArgs e)
             {
@@ -156,13 +156,13 @@ namespace Nordalor
                 try
                 {
                     ArrayAdapter adapter = new ArrayAdapter(this, Android.Resource.Layout.SimpleListItem1, myserves.LoadDistrictList());
-                    GetDistrict(adapter);
+                    SetDistricts(adapter);
                 }
                 catch (Exception) { }
             });
         }
 
-        public void GetDistrict(ArrayAdapter adapter)
+        public void SetDistricts(ArrayAdapter adapter)
         {
             Handler iHandler = new Handler(Looper.MainLooper);
             Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
@@ -183,11 +183,11 @@ namespace Nordalor
         private async void AddElectricianButtonClicked(object sender, EventArgs e)
         {
             pb.Visibility = ViewStates.Visible;
-            await AddElectricina();
+            await AddElectrician();
             pb.Visibility = ViewStates.Gone;
         }
 
-        private async Task AddElectricina()
+        private async Task AddElectrician()
         {
             await Task.Run(() =>
             {
@@ -204,7 +204,7 @@ namespace Nordalor
                             if (info != "Yes")
                             {
                                 long ElectricianId = myserves.SaveElectrician(District_Id, "", FullName.Text, MobileNo1.Text, MobileNo2.Text,
-                                                               Aadhar.Text, Address.Text, City.Text, Pincode.Text, Ref_DealerId, MemberType,Convert.ToInt64(CurrentDealerId));
+                                                               Aadhar.Text, Address.Text, City.Text, Pincode.Text, Ref_DealerId, MemberType,CurrentDealerId);
 
                                 ElectricianValidation(ElectricianId);
 
@@ -224,7 +224,7 @@ namespace Nordalor
         public void ElectricianValidation(long ElectId)
         {
             Handler handler = new Handler(Looper.MainLooper);
-            Java.Lang.Runnable myre = new Java.Lang.Runnable(() =>
+            Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
             {
                 if (ElectId > 0)
                 {
@@ -254,7 +254,7 @@ namespace Nordalor
                 }
 
             });
-            handler.Post(myre);
+            handler.Post(myRunnable);
         }
 
     }

@@ -109,7 +109,7 @@ namespace Nordalor
                     // simply stays empty and the progress bar is still hidden afterwards.
                     var adapter = new ArrayAdapter(Activity, Android.Resource.Layout.SimpleListItem1, myserves.LoadDistrictList());
 
-                    GetDistrict(adapter);
+                    SetDistricts(adapter);
                 }
                 catch (Exception a)
                 {
@@ -120,7 +120,7 @@ namespace Nordalor
         }
 
 
-        public void GetDistrict(ArrayAdapter adapter)
+        public void SetDistricts(ArrayAdapter adapter)
         {
             var mainLoop = new Android.OS.Handler(Android.OS.Looper.MainLooper);
             mainLoop.Post(new Java.Lang.Runnable(() =>
