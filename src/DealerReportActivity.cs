@@ -22,9 +22,9 @@ namespace Nordalor
             ISharedPreferences prefs = Android.App.Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
             string CustId = prefs.GetString("CustId", null);
             string CustType = prefs.GetString("CustType", null);
-            long ElectricianId = Convert.ToInt64(CustId);
+            long CustomerId = Convert.ToInt64(CustId);
 
-            string uri = "https://rewards.example/app/DelReport.aspx?custmerid=" + ElectricianId + "&Type=" + CustType;
+            string uri = "https://rewards.example/app/DelReport.aspx?custmerid=" + CustomerId + "&Type=" + CustType;
 
             webView = FindViewById<WebView>(Resource.Id.webDelReport);
             webView.SetWebViewClient(new WebViewClient());

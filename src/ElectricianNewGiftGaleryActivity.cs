@@ -34,14 +34,14 @@ namespace Nordalor
 
             #region Gift List View
             lstViewData = FindViewById<ListView>(Resource.Id.lvElectricnGiftsDespatch);
-            LoadDealerGiftList();
+            LoadElectricianGiftList();
 
             #endregion
         }
 
         #region Load Electrician Gift List
 
-        private async void LoadDealerGiftList()
+        private async void LoadElectricianGiftList()
         {
             await LoadGifts();
 

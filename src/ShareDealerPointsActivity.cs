@@ -90,7 +90,7 @@ namespace Nordalor
                     decimal[] Points = myserves.GetDealerElectricianPoints(CurrentDealerId);
                     Act_DP = Points[0];
                     Act_EP = Points[1];
-                    GetDPEP(Act_DP, Act_EP, LastTransacInfo);
+                    ShowDPEP(Act_DP, Act_EP, LastTransacInfo);
 
                 }
                 catch (Exception ex)
@@ -99,7 +99,7 @@ namespace Nordalor
                 }
             });
         }
-        public void GetDPEP(decimal DP, decimal EP, string LastTranscMsg)
+        public void ShowDPEP(decimal DP, decimal EP, string LastTranscMsg)
         {
             Handler mainRun = new Handler(Looper.MainLooper);
             Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>

@@ -19,7 +19,7 @@ namespace Nordalor
     public class ShareElectricianPointsActivity : Activity
     {
         ProgressBar pb;
-        TextView LastTranscan, ElectricianPoints, ElectricianName;
+        TextView LastTransaction, ElectricianPoints, ElectricianName;
         EditText ElectricianMobile, TransferEP;
         Button Btn_TransferEP;
 
@@ -37,7 +37,7 @@ namespace Nordalor
             ISharedPreferences pref = global::Android.App.Application.Context.GetSharedPreferences("Mycontacts", FileCreationMode.Private);
             string CustomerId = pref.GetString("CustId", null);
             CurrentDealerId = System.Convert.ToInt64(CustomerId);
-            LastTranscan = FindViewById<TextView>(Resource.Id.LastTransactionElect);
+            LastTransaction = FindViewById<TextView>(Resource.Id.LastTransactionElect);
             ElectricianPoints = FindViewById<TextView>(Resource.Id.CurrElectEPValue);
             ElectricianMobile = FindViewById<EditText>(Resource.Id.ElectricianMobile);
             ElectricianName = FindViewById<TextView>(Resource.Id.ElectricianName);
@@ -84,7 +84,7 @@ namespace Nordalor
                 {
                     string LastTransacInfo=myserves.DealerToElectricianLastTransactionDetails(CurrentDealerId);
                     Act_EP = myserves.GetDealersEP(CurrentDealerId);
-                    GetEP(Act_EP, LastTransacInfo);
+                    ShowEP(Act_EP, LastTransacInfo);
 
                 }
                 catch (Exception ex)
@@ -93,13 +93,13 @@ namespace Nordalor
                 }
             });
         }
-        public void GetEP(decimal EP, string LastTransmg)
+        public void ShowEP(decimal EP, string LastTranscMsg)
         {
             Handler mainRun = new Handler(Looper.MainLooper);
             Java.Lang.Runnable myRunnable = new Java.Lang.Runnable(() =>
             {
                 ElectricianPoints.Text = "Electrician Points: " + EP.ToString();
-                LastTranscan.Text = "Last Transaction: " + LastTransmg;
+                LastTransaction.Text = "Last Transaction: " + LastTranscMsg;
             });
             mainRun.Post(myRunnable);
         }
